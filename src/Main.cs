@@ -21,7 +21,7 @@ public class Main:MonoBehaviour
 
     bool isDelayStartUp = false;
 
-    private static string HOST = "http://203.0.113.10:10180/CatchCrash/Logs";
+    private static string HOST = GameHall.Entry.logServer;
     private static string currentTime = string.Empty;
     private static string _lastMessage = string.Empty;
     private static string _lastStacktrace = string.Empty;

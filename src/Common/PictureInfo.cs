@@ -1,0 +1,7 @@
+namespace Common
+{
+    public class PictureInfo
+    {
+        public delegate void SavePictureDelegate(bool success);
+    }
+}

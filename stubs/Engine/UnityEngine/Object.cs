@@ -31,6 +31,25 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>
+        /// The live components of that kind on active objects.
+        /// </summary>
+        public static T[] FindObjectsOfType<T>() where T : Component
+        {
+            List<T> found = new List<T>();
+            foreach (GameObject go in GameObject.scene)
+            {
+                foreach (Component component in go.components)
+                {
+                    if (component is T && go.activeInHierarchy)
+                    {
+                        found.Add((T)component);
+                    }
+                }
+            }
+            return found.ToArray();
+        }
+
         public static void DontDestroyOnLoad(Object target)
         {
             // There is one scene only, so nothing is ever unloaded.

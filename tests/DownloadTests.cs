@@ -83,7 +83,7 @@ public class DownloadTests
     [Fact]
     public void AQueueItemDownloadsPausesClearsAndCallsBackWithItsName()
     {
-        Hall hall = new Hall();
+        Hall hall = new Hall().Login();
         UpdateAsset item = new UpdateAsset(0, "/ui/alert", 1, "alert", 120);
         List<string> finished = new List<string>();
 
@@ -111,7 +111,7 @@ public class DownloadTests
     [Fact]
     public void RequestsWithOneCallbackOnOnePipeFinishAsOneBatch()
     {
-        Hall hall = new Hall();
+        Hall hall = new Hall().Login();
         List<string> done = new List<string>();
         Action<string> finish = done.Add;
         DownloadManager.instance.DownLoadAndCache<TextAsset>(DownloadManager.Pipe.P4, "a", Entry.getpath + "/config/configlist", 1, finish, false);

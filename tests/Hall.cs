@@ -11,7 +11,8 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// One hall as the engine runs it: a new scene with GameWorld and Main on Android, fresh saved
+/// One hall as the engine runs it (a test that runs frames runs it to login first, so that no
+/// start-up download is left to the next test): a new scene with GameWorld and Main on Android, fresh saved
 /// data, the stand-in server over a fresh copy of its data, and a recorder of every notification.
 /// </summary>
 public sealed class Hall

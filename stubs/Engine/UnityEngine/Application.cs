@@ -73,9 +73,22 @@ namespace UnityEngine
             Application.Log(message.ToString(), "", LogType.Warning);
         }
 
+        /// <summary>
+        /// The stack is the scripts' frames only, as Unity shows it: the stand-in's own calls
+        /// into a script are left out.
+        /// </summary>
         internal static void LogException(Exception e)
         {
-            Application.Log(e.GetType().Name + ": " + e.Message, e.StackTrace ?? "", LogType.Exception);
+            List<string> frames = new List<string>();
+            foreach (string frame in (e.StackTrace ?? "").Split('\n'))
+            {
+                if (frame.Contains("InvokeStub_") || frame.Contains(" System.Reflection.") || frame.Contains(" System.RuntimeMethodHandle.") || frame.Contains(" UnityEngine.EngineHost."))
+                {
+                    break;
+                }
+                frames.Add(frame);
+            }
+            Application.Log(e.GetType().Name + ": " + e.Message, string.Join("\n", frames), LogType.Exception);
         }
     }
 

@@ -5,8 +5,8 @@ namespace GameHall
 {
     /// <summary>
     /// Starts downloads and calls back when they are done. Requests on one pipe that pass the same
-    /// callback are one batch: the callback runs once, with the name of the last one, when all of
-    /// them are done.
+    /// callback are one batch: the callback runs once, with the name of the last one asked for, when
+    /// all of them are done.
     /// </summary>
     public class DownloadManager
     {
@@ -93,14 +93,18 @@ namespace GameHall
         {
             foreach (Request request in _waiting.ToArray())
             {
-                if (!request.downloader.IsDone())
+                if (!_waiting.Contains(request))
                 {
                     continue;
                 }
-                _waiting.Remove(request);
-                if (request.finish != null && !_waiting.Exists(r => r.pipe == request.pipe && r.finish == request.finish))
+                List<Request> batch = _waiting.FindAll(r => r == request || (request.finish != null && r.pipe == request.pipe && r.finish == request.finish));
+                if (batch.TrueForAll(r => r.downloader.IsDone()))
                 {
-                    request.finish(request.name);
+                    _waiting.RemoveAll(batch.Contains);
+                    if (request.finish != null)
+                    {
+                        request.finish(batch[batch.Count - 1].name);
+                    }
                 }
             }
         }

@@ -131,6 +131,17 @@ public sealed class Hall
         return trace;
     }
 
+    /// <summary>
+    /// Starts the trace anew.
+    /// </summary>
+    public void Forget()
+    {
+        _recorder.names.Clear();
+        _recorder.bodies.Clear();
+        GameServer.Link.sent.Clear();
+        NativeSide.calls.Clear();
+    }
+
     public object Body(string name)
     {
         return _recorder.bodies[_recorder.names.LastIndexOf(name)];

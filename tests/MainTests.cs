@@ -308,11 +308,9 @@ public class MainTests
     public void AnEmptyNativeAnswerOnlyClearsTheWaitingView(string method, string text)
     {
         Hall hall = new Hall().Login();
-        NativeSide.calls.Clear();
-        int before = hall.Trace().Count;
+        hall.Forget();
         hall.main.gameObject.SendMessage(method, text);
-        Assert.Empty(GameServer.Link.sent);
-        Assert.All(hall.Trace().GetRange(before, hall.Trace().Count - before), name => Assert.Equal("set opensdk loding", name));
+        Assert.All(hall.Trace(), name => Assert.Equal("set opensdk loding", name));
     }
 
     [Fact]

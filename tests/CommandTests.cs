@@ -112,7 +112,7 @@ public class CommandTests
         hall.main.OnInAppPhurchaseFinish("1,receipt-2,t2,gold6");
         // The second failure closes the loading view; the third check follows at once.
         hall.RunUntil(() => !UILoading.Instance.Have("StoreProxyInAppPhurchase"));
-        System.DateTime end = System.DateTime.Now.AddSeconds(0.5);
+        System.DateTime end = System.DateTime.Now.AddSeconds(1.5);
         hall.RunUntil(() => System.DateTime.Now > end);
         receipt.url = url;
         AssetsManager.Instance.SvrConfig[100100012] = receipt;

@@ -47,8 +47,9 @@ public sealed class Hall
     }
 
     private static readonly string Original = Path.Combine(AppContext.BaseDirectory, "data");
-    public static readonly string Data = Path.Combine(Path.GetTempPath(), "hall-data-" + Environment.ProcessId);
-    public static readonly string Logs = Path.Combine(Path.GetTempPath(), "hall-logs-" + Environment.ProcessId);
+    private static readonly string Root = Path.Combine(Path.GetTempPath(), "hall-tests-" + Environment.ProcessId);
+    public static readonly string Data = Path.Combine(Root, "data");
+    public static readonly string Logs = Path.Combine(Root, "logs");
     private static StandInServer.ResourceServer _server;
 
     private readonly Recorder _recorder = new Recorder();
@@ -78,7 +79,11 @@ public sealed class Hall
         Entry.instance.VERSION_ID = "1.0.1";
         EngineHost.platform = RuntimePlatform.Android;
         EngineHost.reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-        EngineHost.persistentDataPath = Path.Combine(Path.GetTempPath(), "hall-" + Guid.NewGuid());
+        if (Directory.Exists(EngineHost.persistentDataPath) && EngineHost.persistentDataPath.StartsWith(Root))
+        {
+            Directory.Delete(EngineHost.persistentDataPath, true);
+        }
+        EngineHost.persistentDataPath = Path.Combine(Root, Guid.NewGuid().ToString());
         // Touched first, so that a test's own handler on updateDownloadEvent runs after its poll.
         DownloadManager.instance.curConcurrentDownload = 0;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
-using System.Threading;
 using GameHall;
 using UnityEngine;
 using Xunit;
@@ -261,7 +260,6 @@ public class MainTests
             hall.Frames(1);
             Assert.Equal(1, records((int)Common.LogLevel.Error));
 
-            int before = Common.Console.records.Count;
             thrower.message = "GUI Error " + error;
             hall.Frames(1);
             Assert.DoesNotContain(Common.Console.records, r => r.message.Contains("GUI Error"));

@@ -84,7 +84,7 @@ public class DownloadTests
     public void AQueueItemDownloadsPausesClearsAndCallsBackWithItsName()
     {
         Hall hall = new Hall().Login();
-        UpdateAsset item = new UpdateAsset(0, "/ui/alert", 1, "alert", 120);
+        UpdateAsset item = new UpdateAsset(0, "/ui/alert", 2, "alert", 120);
         List<string> finished = new List<string>();
 
         item.StartDownload(finished.Add);
@@ -95,7 +95,8 @@ public class DownloadTests
 
         item.StartDownload(finished.Add);
         Assert.True(item.isDownloading);
-        hall.RunUntil(() => finished.Count == 1);
+        item.StartDownload(finished.Add);
+        hall.RunUntil(() => finished.Count > 0);
         Assert.Equal("alert", finished[0]);
         Assert.True(item.isDone);
         Assert.Equal(1f, item.progress);
@@ -104,8 +105,15 @@ public class DownloadTests
 
         item.Clear();
         Assert.False(item.started);
+        int count = finished.Count;
         item.StartDownload(finished.Add);
-        hall.RunUntil(() => finished.Count == 2);
+        hall.RunUntil(() => finished.Count > count);
+
+        hall.RunUntil(() => DownloadManager.instance.curConcurrentDownload == 0);
+        hall.main.StartTimeOutCheck();
+        EngineHost.Advance(31);
+        hall.Frames(1);
+        Assert.Contains("gameingbacklogin", hall.Trace());
     }
 
     [Fact]

@@ -86,6 +86,7 @@ public sealed class Hall
         EngineHost.persistentDataPath = Path.Combine(Root, Guid.NewGuid().ToString());
         // Touched first, so that a test's own handler on updateDownloadEvent runs after its poll.
         DownloadManager.instance.curConcurrentDownload = 0;
+        DownloadManager.instance.running.Clear();
 
         if (Directory.Exists(Data))
         {

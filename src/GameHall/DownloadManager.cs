@@ -29,6 +29,8 @@ namespace GameHall
 
         private readonly List<Request> _waiting = new List<Request>();
 
+        internal readonly List<UnityEngine.WWW> running = new List<UnityEngine.WWW>();
+
         /// <summary>
         /// Downloads on the network now (not those answered from the cache).
         /// </summary>
@@ -78,6 +80,15 @@ namespace GameHall
             return Watch(pipe, name, new Downloader<T>(name, url, version), finish);
         }
 
+        /// <summary>
+        /// A request counts until Poll sees it done, whether or not anything polls its downloader.
+        /// </summary>
+        internal void Count(UnityEngine.WWW www)
+        {
+            running.Add(www);
+            curConcurrentDownload++;
+        }
+
         internal D Watch<D>(Pipe pipe, string name, D downloader, Action<string> finish) where D : IDownloader
         {
             Request request = new Request();
@@ -91,6 +102,7 @@ namespace GameHall
 
         private void Poll()
         {
+            curConcurrentDownload -= running.RemoveAll(www => www.isDone);
             foreach (Request request in _waiting.ToArray())
             {
                 if (!_waiting.Contains(request))

@@ -58,7 +58,7 @@ namespace GameHall
             if (_bytes == null)
             {
                 _www = new WWW(url);
-                DownloadManager.instance.curConcurrentDownload++;
+                DownloadManager.instance.Count(_www);
             }
         }
 
@@ -66,7 +66,6 @@ namespace GameHall
         {
             if (_bytes == null && _www.isDone)
             {
-                DownloadManager.instance.curConcurrentDownload--;
                 _bytes = _www.bytes;
                 if (_www.error != null)
                 {

@@ -73,6 +73,11 @@ namespace UnityEngine
             Application.Log(message.ToString(), "", LogType.Warning);
         }
 
+        internal static void LogError(object message)
+        {
+            Application.Log(message.ToString(), "", LogType.Error);
+        }
+
         /// <summary>
         /// The stack is the scripts' frames only, as Unity shows it: the stand-in's own calls
         /// into a script are left out.

@@ -140,29 +140,39 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>
-        /// Calls a script's method by name, as Unity does; an exception thrown there is logged,
-        /// not passed on.
-        /// </summary>
-        internal static object Invoke(MonoBehaviour mb, string method, object[] args)
+        internal static MethodInfo Find(MonoBehaviour mb, string method, int count)
         {
             for (Type type = mb.GetType(); type != null; type = type.BaseType)
             {
                 foreach (MethodInfo info in type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (info.Name == method && info.GetParameters().Length == args.Length)
+                    if (info.Name == method && info.GetParameters().Length == count)
                     {
-                        try
-                        {
-                            return info.Invoke(mb, args);
-                        }
-                        catch (TargetInvocationException e)
-                        {
-                            Debug.LogException(e.InnerException);
-                            return null;
-                        }
+                        return info;
                     }
                 }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Calls a script's method by name, as Unity does; an exception thrown there, or an
+        /// argument the method can't take, is logged, not passed on.
+        /// </summary>
+        internal static object Invoke(MonoBehaviour mb, string method, object[] args)
+        {
+            MethodInfo info = Find(mb, method, args.Length);
+            try
+            {
+                return info == null ? null : info.Invoke(mb, args);
+            }
+            catch (TargetInvocationException e)
+            {
+                Debug.LogException(e.InnerException);
+            }
+            catch (ArgumentException)
+            {
+                Debug.LogError("Failed to call function " + method + " of class " + mb.GetType().Name + ": the argument does not fit");
             }
             return null;
         }

@@ -192,12 +192,15 @@ namespace UnityEngine
         /// </summary>
         public void SendMessage(string methodName, object value = null)
         {
-            foreach (Component component in _components.ToArray())
+            object[] args = value == null ? new object[0] : new object[] { value };
+            List<Component> receivers = _components.FindAll(c => c is MonoBehaviour && EngineHost.Find((MonoBehaviour)c, methodName, args.Length) != null);
+            if (receivers.Count == 0)
             {
-                if (component is MonoBehaviour)
-                {
-                    EngineHost.Invoke((MonoBehaviour)component, methodName, value == null ? new object[0] : new object[] { value });
-                }
+                Debug.LogError("SendMessage " + methodName + " has no receiver!");
+            }
+            foreach (Component component in receivers)
+            {
+                EngineHost.Invoke((MonoBehaviour)component, methodName, args);
             }
         }
 

@@ -842,7 +842,7 @@ public class Main:MonoBehaviour
         if (!string.IsNullOrEmpty(value))
         {
             // float.Parse throws on non-numeric text. Only null or empty input is guarded against.
-            float num = float.Parse(value);
+            float num = float.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
             GameHall.GameFacade.Instance.SendNotification("getandroidbattery", num);
         }
     }
@@ -1052,6 +1052,7 @@ public class Main:MonoBehaviour
         byte[] _ret = t2d.EncodeToJPG();
 
         UnityEngine.Object.Destroy(tex);
+        UnityEngine.Object.Destroy(t2d);
 
         return _ret;
     }
@@ -1212,8 +1213,8 @@ public class Main:MonoBehaviour
             form.AddBinaryData("bug", bytesTxt, "logs" + "" + currentTime + ".txt", "txt");
         }
 
-        // The pending request is kept in a public field until the upload finishes, and then set
-        // back to null.
+        // The pending request is kept in a public field until the upload finishes, and then
+        // disposed and set back to null.
         w = new WWW(HOST, form);
 
         Common.Console.uploadStr = "开始上传";
@@ -1254,6 +1255,7 @@ public class Main:MonoBehaviour
             Common.Console.instance.isUploading = false;
 
         }
+        w.Dispose();
         w = null;
     }
 

@@ -97,7 +97,8 @@ public class DownloadTests
         Assert.True(item.isDownloading);
         item.StartDownload(finished.Add);
         hall.RunUntil(() => finished.Count > 0);
-        Assert.Equal("alert", finished[0]);
+        hall.Frames(3);
+        Assert.Equal("alert", Assert.Single(finished));
         Assert.True(item.isDone);
         Assert.Equal(1f, item.progress);
         item.Pause();

@@ -92,7 +92,7 @@ public class StartupTests
         if (asks)
         {
             hall.RunUntil(() => hall.Label("AlertTitle") == "获取更新");
-            Assert.Equal("发现新的版本(3.2M)立即更新?", hall.Label("AlertText"));
+            Assert.Equal("发现新的版本(3.3M)立即更新?", hall.Label("AlertText"));
             hall.Click("AlertButton2");
         }
         hall.Login();

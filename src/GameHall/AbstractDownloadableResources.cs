@@ -103,8 +103,8 @@ namespace GameHall
             {
                 Init();
                 _status = DownloadableResourcesStatus.Downloading;
-                // Each call adds another handler, and a C# delegate invokes a duplicate as often
-                // as it was added, so calling this twice while downloading polls twice per update.
+                // Removed first so that a second call while downloading still polls once per update.
+                Main.updateDownloadEvent -= WaitForDownloadFinish;
                 Main.updateDownloadEvent += WaitForDownloadFinish;
             }
             else
@@ -128,6 +128,7 @@ namespace GameHall
             {
                 Init();
                 _status = DownloadableResourcesStatus.Downloading;
+                Main.updateDownloadEvent -= WaitForDownloadFinish;
                 Main.updateDownloadEvent += WaitForDownloadFinish;
             }
             else

@@ -292,7 +292,7 @@ namespace GameHall
 
 			_loading.ViewComponent.SetProgressValue(0.4f);
 
-			int updateSize = 0;
+			int updateSize = GetUpdateResSize(_updateList);
 			List<UpdateAsset> _updatelist = InitUIAsset();
 			updateSize += GetUpdateResSize(_updatelist);
 			_updateList.AddRange(_updatelist);

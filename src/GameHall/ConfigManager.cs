@@ -234,8 +234,8 @@ namespace GameHall
 
 		/// <summary>
 		/// All per-game tables are read from the bundle of the loader whose key arrived, so that
-		/// bundle must hold every table. Any exception is swallowed, and _curAllFinish is then not
-		/// called.
+		/// bundle must hold every table. Any exception is logged as a warning, and _curAllFinish is
+		/// then not called.
 		/// </summary>
 		private void LoadCurFinish(string key)
 		{
@@ -260,8 +260,9 @@ namespace GameHall
 					_curAllFinish();
 
 			}
-			catch (Exception)
+			catch (Exception e)
 			{
+				Error.instance.Warning(e.ToString());
 			}
 		}
 

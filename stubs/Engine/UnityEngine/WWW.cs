@@ -44,7 +44,7 @@ namespace UnityEngine
         }
     }
 
-    public class WWW
+    public class WWW : IDisposable
     {
         private static readonly HttpClient _client = new HttpClient();
 
@@ -133,6 +133,14 @@ namespace UnityEngine
         public AssetBundle assetBundle
         {
             get { return AssetBundle.LoadFromMemory(_bytes); }
+        }
+
+        /// <summary>
+        /// Releases the received data.
+        /// </summary>
+        public void Dispose()
+        {
+            _bytes = new byte[0];
         }
     }
 }

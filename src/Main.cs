@@ -772,16 +772,16 @@ public class Main:MonoBehaviour
 
     public float GetCurrentBattery()
     {
-        float bglTime = 0;
+        float battery = 0;
         if (Application.platform == RuntimePlatform.Android)
         {
             AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");//得到UnityPlayer 类对象
             AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
             // Outside Android this returns 0.
-            bglTime = jo.Call<float>("GetCurCharge");
+            battery = jo.Call<float>("GetCurCharge");
         }
 
-        return bglTime;
+        return battery;
     }
 
     public static void printInAndroid(string info)
@@ -842,8 +842,7 @@ public class Main:MonoBehaviour
         if (!string.IsNullOrEmpty(value))
         {
             // float.Parse throws on non-numeric text. Only null or empty input is guarded against.
-            float num = float.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
-            GameHall.GameFacade.Instance.SendNotification("getandroidbattery", num);
+            GameHall.GameFacade.Instance.SendNotification("getandroidbattery", float.Parse(value, System.Globalization.CultureInfo.InvariantCulture));
         }
     }
 
@@ -865,7 +864,7 @@ public class Main:MonoBehaviour
     }
     public void StartLocation()
     {
-        if (Application.platform == RuntimePlatform.Android && Application.platform == RuntimePlatform.Android)
+        if (Application.platform == RuntimePlatform.Android)
         {
             AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");//得到UnityPlayer 类对象
             AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
@@ -1041,7 +1040,7 @@ public class Main:MonoBehaviour
 
         tex.LoadImage(arr);
 
-        float _proportion = (float)tex.width / (float)tex.height;
+        float _proportion = (float)tex.width / tex.height;
 
         Texture2D t2d = (Texture2D)UnityEngine.Object.Instantiate(tex);
 
@@ -1210,7 +1209,7 @@ public class Main:MonoBehaviour
         else
         {
 
-            form.AddBinaryData("bug", bytesTxt, "logs" + "" + currentTime + ".txt", "txt");
+            form.AddBinaryData("bug", bytesTxt, "logs" + currentTime + ".txt", "txt");
         }
 
         // The pending request is kept in a public field until the upload finishes, and then

@@ -139,8 +139,7 @@ namespace GameHall
 				foreach (string content in contents)
 				{
 					string[] values = content.Split(',');
-					Asset asset;
-					asset = new Asset();
+					Asset asset = new Asset();
 					asset.ID = Convert.ToUInt32(values[0]);
 					asset.name = values[1];
 					asset.version = Convert.ToInt32(values[3]);
@@ -220,9 +219,9 @@ namespace GameHall
 						// version queues a download, including a lower version.
 						int size = int.Parse(values[4]);
 						string _LastVersion = "LoadingMediatorversion";
-						int _Testtempversion = PlayerPrefs.GetInt(_LastVersion, -1);
+						int _savedVersion = PlayerPrefs.GetInt(_LastVersion, -1);
 						//save new version
-						if (_Testtempversion != asset.version)
+						if (_savedVersion != asset.version)
 						{
 							PlayerPrefs.SetInt(_LastVersion, asset.version);
 							PlayerPrefs.Save();
@@ -555,8 +554,7 @@ namespace GameHall
 				// Lines are trimmed here, unlike the hall list. URLs include the game folder. A
 				// repeated ID throws.
 				string[] values = line.Trim().Split(',');
-				Asset asset;
-				asset = new Asset();
+				Asset asset = new Asset();
 				asset.ID = Convert.ToUInt32(values[0]);
 				asset.name = values[1];
 				asset.url = Entry.getpath + "/" + gamePath + values[2];

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Security.Cryptography;
 using UnityEngine;
 
 namespace GameHall
@@ -205,8 +204,7 @@ namespace GameHall
 		/// </summary>
 		private static AudioClip GetLoadPageSound()
 		{
-			AudioClip LoadPageSound = new AudioClip();
-			LoadPageSound = (AudioClip)Resources.Load("load/open_door");
+			AudioClip LoadPageSound = (AudioClip)Resources.Load("load/open_door");
 			return LoadPageSound;
 		}
 

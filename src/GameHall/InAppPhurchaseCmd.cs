@@ -107,6 +107,8 @@ namespace GameHall
                 }
                 else if (result.Equals("2"))
                 {
+                    string msg = www.text.Substring(1);
+
                     FailedRetry(receipt, time, productID, count);
                 }
                 else//Failed
